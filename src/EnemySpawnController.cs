@@ -58,8 +58,8 @@ public class EnemySpawnController : MonoBehaviour
 			}
 		}
 
-		// Destroy-target missions add their target once to the obstacle pool; an unmatched
-		// targetName adds a null entry.
+		// Destroy-target missions add their target once to the obstacle pool, when targetName
+		// names a box.
 		if (MissionManager.missionData.currentMissionType == MissionData.MISSION_TYPE.DESTROY_TARGET)
 		{
             ElementSpawnProbability target = new ElementSpawnProbability();
@@ -76,23 +76,24 @@ public class EnemySpawnController : MonoBehaviour
 			{
 				target.prefabZombie = machine;
 			}
-            validateListObstacles.Add(target.prefabZombie);
+            if (target.prefabZombie)
+                validateListObstacles.Add(target.prefabZombie);
         }
 		ElementSpawnProbability tempo = new ElementSpawnProbability();
 		tempo.probability = 2;
-		// From mission index 5 two big-zombie entries are added; the index > 6 branch is never
-		// reached because > 4 catches it first.
-		if (MissionManager.missionData.missionIndex > 4)
+		// From mission index 5 two big-zombie entries are added, and from index 7 two gun-zombie
+		// entries instead.
+		if (MissionManager.missionData.missionIndex > 6)
 		{
-			tempo.prefabZombie = bigZombie;
+			tempo.prefabZombie = gunZombie;
 			for (int j = 0; j < tempo.probability; j++)
 			{
 				validateListZombies.Add(tempo.prefabZombie);
 			}
 		}
-		else if (MissionManager.missionData.missionIndex > 6)
+		else if (MissionManager.missionData.missionIndex > 4)
 		{
-			tempo.prefabZombie = gunZombie;
+			tempo.prefabZombie = bigZombie;
 			for (int j = 0; j < tempo.probability; j++)
 			{
 				validateListZombies.Add(tempo.prefabZombie);

@@ -105,9 +105,7 @@ public class FXSortingLayerBaseOnYAxis : MonoBehaviour
                 }
             }
 
-            // This stores the effect's own y rather than the followed y, so the compare is between
-            // the two objects.
-            lastPosYAxist = transform.position.y;
+            lastPosYAxist = followTranform.position.y;
 
             yield return null;
         }

@@ -1,0 +1,7 @@
+public enum StateEnemy
+{
+    CREEP_UP,
+    CHASE,
+    ATTACK,
+    DEAD,
+}

@@ -1,0 +1,5 @@
+public class TagManagers
+{
+    public const string PlayerTag = "Player";
+    public const string DefenceFenceTag = "DefenceFence";
+}

@@ -42,9 +42,10 @@ public class SpawnerTests : SceneTest
     public void DefenseOpensTheLongFenceAndWavesComeOnlyFromTheEdge()
     {
         Play(MissionData.MISSION_TYPE.DEFENSE);
+        scene.spawner.MaxSpawn = 2;
         LittleZombieController[] wave = FirstWave();
         Assert.True(scene.spawner.longFence.activeSelf);
-        Assert.InRange(wave.Length, 3, 6);
+        Assert.Equal(3, wave.Length);
         Assert.All(wave, z => Assert.Equal(EdgeX, z.transform.position.x, 3));
     }
 

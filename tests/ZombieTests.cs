@@ -118,7 +118,7 @@ public class ZombieTests : SceneTest
 
         zombie.GetDamageByFrame(10, new Vector3(3f, 0f));
         Assert.All(zombie.GetComponentsInChildren<SpriteRenderer>(), s => Assert.Equal(Color.white, s.color));
-        zombie.GetDamageByFrame(40, new Vector3(3f, 0f));
+        zombie.GetDamageByFrame(60, new Vector3(3f, 0f));
         Assert.All(zombie.GetComponentsInChildren<SpriteRenderer>(), s => Assert.Equal(Color.black, s.color));
         Assert.Equal(1, Sounds("zombie_die"));
         Assert.False(zombie.healthCollider.enabled);

@@ -431,7 +431,7 @@ namespace UnityEngine
                 if (behaviour.Live && behaviour.started)
                     behaviour.Call("Update");
             }
-            foreach (MonoBehaviour behaviour in Behaviours())
+            foreach (MonoBehaviour behaviour in behaviours)
                 behaviour.Tick();
         }
 

@@ -20,22 +20,22 @@ public class FXSortingLayerBaseOnYAxis : MonoBehaviour
     /// front; y 0.5 gives -5000 plus the default.
     /// </summary>
     private readonly int offset = 10000;
-    ParticleSystemRenderer[] particleRenders;
-    int[] defaultSortingLayers;
-    Transform followTranform;
+    ParticleSystemRenderer[] particleRenderers;
+    int[] defaultSortingOrders;
+    Transform followTransform;
 
-    float lastPosYAxist;
+    float lastPosYAxis;
 
     IEnumerator coroutineUpdateFX;
 
     // Use this for initialization
     void Awake()
     {
-        particleRenders = GetComponentsInChildren<ParticleSystemRenderer>();
-        defaultSortingLayers = new int[particleRenders.Length];
-        for (int i = 0; i < particleRenders.Length; i++)
+        particleRenderers = GetComponentsInChildren<ParticleSystemRenderer>();
+        defaultSortingOrders = new int[particleRenderers.Length];
+        for (int i = 0; i < particleRenderers.Length; i++)
         {
-            defaultSortingLayers[i] = particleRenders[i].sortingOrder;
+            defaultSortingOrders[i] = particleRenderers[i].sortingOrder;
         }
     }
 
@@ -49,9 +49,9 @@ public class FXSortingLayerBaseOnYAxis : MonoBehaviour
                 }
             case TypeSorting.OneTime:
                 {
-                    for (int i = 0; i < particleRenders.Length; i++)
+                    for (int i = 0; i < particleRenderers.Length; i++)
                     {
-                        particleRenders[i].sortingOrder = -(int)(transform.position.y * offset) + defaultSortingLayers[i];
+                        particleRenderers[i].sortingOrder = -(int)(transform.position.y * offset) + defaultSortingOrders[i];
                     }
                     break;
                 }
@@ -64,29 +64,29 @@ public class FXSortingLayerBaseOnYAxis : MonoBehaviour
             StopCoroutine(coroutineUpdateFX);
     }
 
-    public void Initial(float yAxis, Transform followTranform = null)
+    public void Initial(float yAxis, Transform followTransform = null)
     {
         // Initial can run before Awake on a freshly spawned object, so the defaults are read here
         // if still missing.
-        if (particleRenders == null)
+        if (particleRenderers == null)
         {
-            particleRenders = GetComponentsInChildren<ParticleSystemRenderer>();
-            defaultSortingLayers = new int[particleRenders.Length];
-            for (int i = 0; i < particleRenders.Length; i++)
+            particleRenderers = GetComponentsInChildren<ParticleSystemRenderer>();
+            defaultSortingOrders = new int[particleRenderers.Length];
+            for (int i = 0; i < particleRenderers.Length; i++)
             {
-                defaultSortingLayers[i] = particleRenders[i].sortingOrder;
+                defaultSortingOrders[i] = particleRenderers[i].sortingOrder;
             }
         }
 
-        for (int i = 0; i < particleRenders.Length; i++)
+        for (int i = 0; i < particleRenderers.Length; i++)
         {
-            particleRenders[i].sortingOrder = -(int)(yAxis * offset) + defaultSortingLayers[i];
+            particleRenderers[i].sortingOrder = -(int)(yAxis * offset) + defaultSortingOrders[i];
         }
 
-        if (followTranform)
+        if (followTransform)
         {
-            lastPosYAxist = transform.position.y;
-            this.followTranform = followTranform;
+            lastPosYAxis = transform.position.y;
+            this.followTransform = followTransform;
             coroutineUpdateFX = UpdateFX();
             StartCoroutine(coroutineUpdateFX);
         }
@@ -97,15 +97,15 @@ public class FXSortingLayerBaseOnYAxis : MonoBehaviour
         while (true)
         {
             // Re-sorts only when the followed object has moved more than 0.01 in y.
-            if (Mathf.Abs(lastPosYAxist - followTranform.position.y) > 0.01f)
+            if (Mathf.Abs(lastPosYAxis - followTransform.position.y) > 0.01f)
             {
-                for (int i = 0; i < particleRenders.Length; i++)
+                for (int i = 0; i < particleRenderers.Length; i++)
                 {
-                    particleRenders[i].sortingOrder = -(int)(followTranform.position.y * offset) + defaultSortingLayers[i];
+                    particleRenderers[i].sortingOrder = -(int)(followTransform.position.y * offset) + defaultSortingOrders[i];
                 }
             }
 
-            lastPosYAxist = followTranform.position.y;
+            lastPosYAxis = followTransform.position.y;
 
             yield return null;
         }

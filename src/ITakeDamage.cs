@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public interface ITakeDamage
 {
-    void GetDamage(int damage, Vector3 postionGetDamage);
+    void GetDamage(int damage, Vector3 positionGetDamage);
 }

@@ -30,7 +30,7 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
     HealthController healthController;
     Animator animator;
     CharacterPhysicController controller;
-    Transform targetTranform;
+    Transform targetTransform;
 
     IEnumerator slowSpeedCoroutine;
 
@@ -64,13 +64,13 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
 
         if (MissionManager.missionData.currentMissionType != MissionData.MISSION_TYPE.DEFENSE)
         {
-            targetTranform = GameObject.FindGameObjectWithTag(TagManagers.PlayerTag).transform;
+            targetTransform = GameObject.FindGameObjectWithTag(TagManagers.PlayerTag).transform;
         }
         else
         {
             // The fence is chosen once at Awake; with no tagged fences the empty array makes the
             // pick throw.
-            targetTranform = GetDefenceFence();
+            targetTransform = GetDefenceFence();
         }
 
         elementSprites = GetComponentsInChildren<SpriteRenderer>(true);
@@ -169,9 +169,9 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
     void ChaseState()
     {
         // Horizontal Movement
-        if (Mathf.Abs(transform.position.x - targetTranform.position.x) > 1)
+        if (Mathf.Abs(transform.position.x - targetTransform.position.x) > 1)
         {
-            controller.SetHorizontalForce(transform.position.x < targetTranform.position.x ? CurrentHorizontalSpeed : -CurrentHorizontalSpeed);
+            controller.SetHorizontalForce(transform.position.x < targetTransform.position.x ? CurrentHorizontalSpeed : -CurrentHorizontalSpeed);
             followTarget = true;
         }
         else
@@ -179,9 +179,9 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
             controller.SetHorizontalForce(0);
         }
 
-        if (Mathf.Abs(transform.position.y - targetTranform.position.y) > 0.2f)
+        if (Mathf.Abs(transform.position.y - targetTransform.position.y) > 0.2f)
         {
-            controller.SetVerticalForce(transform.position.y < targetTranform.position.y ? CurrentVerticalSpeed : -CurrentVerticalSpeed);
+            controller.SetVerticalForce(transform.position.y < targetTransform.position.y ? CurrentVerticalSpeed : -CurrentVerticalSpeed);
             followTarget = true;
         }
         else
@@ -191,7 +191,7 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
 
         // Facing only updates beyond 0.3 in x, so standing nearly on the target does not flip the
         // sprite every frame.
-        if (Mathf.Abs(transform.position.x - targetTranform.position.x) > 0.3f)
+        if (Mathf.Abs(transform.position.x - targetTransform.position.x) > 0.3f)
         {
             FacingTarget();
         }
@@ -231,7 +231,7 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
         }
     }
 
-    public void GetDamage(int damage, Vector3 postionGetDamage)
+    public void GetDamage(int damage, Vector3 positionGetDamage)
     {
         // The attack is cancelled even on a corpse, before the health check.
         smbAttack.StopAttack();
@@ -254,10 +254,10 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
             StartCoroutine(slowSpeedCoroutine);
         }
 
-        GameObject fx_Big = SmartPool.Spawn(fx_BigBlood, new Vector3(postionGetDamage.x, postionGetDamage.y), fx_BigBlood.transform.rotation);
-        GameObject fx_Small = SmartPool.Spawn(fx_SmallBlood, new Vector3(postionGetDamage.x, postionGetDamage.y), fx_SmallBlood.transform.rotation);
+        GameObject fx_Big = SmartPool.Spawn(fx_BigBlood, new Vector3(positionGetDamage.x, positionGetDamage.y), fx_BigBlood.transform.rotation);
+        GameObject fx_Small = SmartPool.Spawn(fx_SmallBlood, new Vector3(positionGetDamage.x, positionGetDamage.y), fx_SmallBlood.transform.rotation);
 
-        if (postionGetDamage.x < transform.position.x)
+        if (positionGetDamage.x < transform.position.x)
         {
             fx_Big.transform.localScale = new Vector3(1, 1, 1);
             fx_Small.transform.localScale = new Vector3(1, 1, 1);
@@ -277,9 +277,9 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
     /// <summary>
     /// A hit that kills turns all sprites black.
     /// </summary>
-    public void GetDamageByFrame(int damage, Vector3 postionGetDamage)
+    public void GetDamageByFrame(int damage, Vector3 positionGetDamage)
     {
-        GetDamage(damage, postionGetDamage);
+        GetDamage(damage, positionGetDamage);
         if(healthController.CurrentHealth <= 0)
         {
             BlinkColor();
@@ -289,7 +289,7 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
     {
         // Scale 1 faces left toward a target on the left; the life bar copies the sign so it is
         // mirrored along with the body.
-        transform.localScale = (transform.position.x > targetTranform.position.x) ? new Vector3(1, 1, 1) : new Vector3(-1, 1, 1);
+        transform.localScale = (transform.position.x > targetTransform.position.x) ? new Vector3(1, 1, 1) : new Vector3(-1, 1, 1);
         lifeBar.transform.localScale = new Vector3(Math.Sign(transform.localScale.x), 1, 1);
     }
 

@@ -6,24 +6,24 @@ using UnityEngine;
 public class SortingLayerBaseOnYAxis : MonoBehaviour
 {
     private readonly int offset = 10000;
-    SpriteRenderer[] spriteRenders;
-    int[] defaultSortingLayers;
+    SpriteRenderer[] spriteRenderers;
+    int[] defaultSortingOrders;
 
     void Awake()
     {
-        spriteRenders = GetComponentsInChildren<SpriteRenderer>(true);
-        defaultSortingLayers = new int[spriteRenders.Length];
-        for (int i = 0; i < spriteRenders.Length; i++)
+        spriteRenderers = GetComponentsInChildren<SpriteRenderer>(true);
+        defaultSortingOrders = new int[spriteRenderers.Length];
+        for (int i = 0; i < spriteRenderers.Length; i++)
         {
-            defaultSortingLayers[i] = spriteRenders[i].sortingOrder;
+            defaultSortingOrders[i] = spriteRenderers[i].sortingOrder;
         }
     }
 
     public void Initial(float yAxis, TypeSorting typeSorting)
     {
-        for (int i = 0; i < spriteRenders.Length; i++)
+        for (int i = 0; i < spriteRenderers.Length; i++)
         {
-            spriteRenders[i].sortingOrder = -(int)(yAxis * offset) + defaultSortingLayers[i];
+            spriteRenderers[i].sortingOrder = -(int)(yAxis * offset) + defaultSortingOrders[i];
         }
     }
 }

@@ -86,7 +86,7 @@ public class Tommy : MonoBehaviour, ITakeDamage
         Scripts.interfaceScript.EndGame();
     }
 
-    public void GetDamage(int damage, Vector3 postionGetDamage)
+    public void GetDamage(int damage, Vector3 positionGetDamage)
     {
         if (!isFemale)
         {
@@ -113,12 +113,12 @@ public class Tommy : MonoBehaviour, ITakeDamage
 
         // Blood sits at the player's x and the hit's y, so it stays on the body whatever the hit's
         // x.
-        GameObject fx_Big = SmartPool.Spawn(fx_BigBlood, new Vector3(transform.position.x, postionGetDamage.y), fx_BigBlood.transform.rotation);
-        GameObject fx_Small = SmartPool.Spawn(fx_SmallBlood, new Vector3(transform.position.x, postionGetDamage.y), fx_SmallBlood.transform.rotation);
+        GameObject fx_Big = SmartPool.Spawn(fx_BigBlood, new Vector3(transform.position.x, positionGetDamage.y), fx_BigBlood.transform.rotation);
+        GameObject fx_Small = SmartPool.Spawn(fx_SmallBlood, new Vector3(transform.position.x, positionGetDamage.y), fx_SmallBlood.transform.rotation);
 
         // A hit from the left gives scale 1 and one from the right gives -1, so the spray mirrors
         // away from the source.
-        if (postionGetDamage.x < transform.position.x)
+        if (positionGetDamage.x < transform.position.x)
         {
             fx_Big.transform.localScale = new Vector3(1, 1, 1);
             fx_Small.transform.localScale = new Vector3(1, 1, 1);

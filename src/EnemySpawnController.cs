@@ -79,24 +79,24 @@ public class EnemySpawnController : MonoBehaviour
             if (target.prefabZombie)
                 validateListObstacles.Add(target.prefabZombie);
         }
-		ElementSpawnProbability tempo = new ElementSpawnProbability();
-		tempo.probability = 2;
+		ElementSpawnProbability extraZombie = new ElementSpawnProbability();
+		extraZombie.probability = 2;
 		// From mission index 5 two big-zombie entries are added, and from index 7 two gun-zombie
 		// entries instead.
 		if (MissionManager.missionData.missionIndex > 6)
 		{
-			tempo.prefabZombie = gunZombie;
-			for (int j = 0; j < tempo.probability; j++)
+			extraZombie.prefabZombie = gunZombie;
+			for (int j = 0; j < extraZombie.probability; j++)
 			{
-				validateListZombies.Add(tempo.prefabZombie);
+				validateListZombies.Add(extraZombie.prefabZombie);
 			}
 		}
 		else if (MissionManager.missionData.missionIndex > 4)
 		{
-			tempo.prefabZombie = bigZombie;
-			for (int j = 0; j < tempo.probability; j++)
+			extraZombie.prefabZombie = bigZombie;
+			for (int j = 0; j < extraZombie.probability; j++)
 			{
-				validateListZombies.Add(tempo.prefabZombie);
+				validateListZombies.Add(extraZombie.prefabZombie);
 			}
 		}
 

@@ -13,8 +13,8 @@ public class Tommy : MonoBehaviour, ITakeDamage
     public GameObject bomb;
 
     private Animator animator;
-    private CharacterPhysicController physicsCharacters;
-    private CharacterWeaponController weaponCharacters;
+    private CharacterPhysicController physicController;
+    private CharacterWeaponController weaponController;
     private CharacterInputController inputController;
 
     public HealthController healthController;
@@ -32,9 +32,9 @@ public class Tommy : MonoBehaviour, ITakeDamage
     void Awake()
     {
         healthController = GetComponent<HealthController>();
-        physicsCharacters = GetComponent<CharacterPhysicController>();
+        physicController = GetComponent<CharacterPhysicController>();
         inputController = GetComponent<CharacterInputController>();
-        weaponCharacters = GetComponent<CharacterWeaponController>();
+        weaponController = GetComponent<CharacterWeaponController>();
         animator = GetComponent<Animator>();
         Scripts._tommy = this;
     }
@@ -81,8 +81,8 @@ public class Tommy : MonoBehaviour, ITakeDamage
             tommyArm.HandDead();
         }
         inputController.enabled = false;
-        physicsCharacters.SetHorizontalForce(0);
-        physicsCharacters.SetVerticalForce(0);
+        physicController.SetHorizontalForce(0);
+        physicController.SetVerticalForce(0);
         Scripts.interfaceScript.EndGame();
     }
 

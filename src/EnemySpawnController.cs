@@ -154,7 +154,7 @@ public class EnemySpawnController : MonoBehaviour
 				{
 					float posX = UnityEngine.Random.Range(centerSpawn.position.x + limitHorizontal.x, centerSpawn.position.x + limitHorizontal.y);
 					float posY = UnityEngine.Random.Range(centerSpawn.position.y + limitVertical.x, centerSpawn.position.y + limitVertical.y);
-						SmartPool.Spawn(validateListZombies[UnityEngine.Random.Range(0, validateListZombies.Count)], (Vector2)new Vector2(posX, posY), Quaternion.identity);
+					SmartPool.Spawn(validateListZombies[UnityEngine.Random.Range(0, validateListZombies.Count)], new Vector2(posX, posY), Quaternion.identity);
 				}
 
 
@@ -162,7 +162,7 @@ public class EnemySpawnController : MonoBehaviour
 				// Half the view width is orthographicSize times the aspect ratio; adding 6 places
 				// zombies just off the right screen edge, e.g. size 5 at 16:9 gives about 14.9
 				// units right of centre.
-				float spawnXPos = centerSpawn.position.x + UnityEngine.Camera.main.orthographicSize * Screen.width / Screen.height + 6f;
+				float spawnXPos = centerSpawn.position.x + Camera.main.orthographicSize * Screen.width / Screen.height + 6f;
 
 				SmartPool.Spawn(validateListZombies[UnityEngine.Random.Range(0, validateListZombies.Count)], new Vector2(spawnXPos, spawnYPos), Quaternion.identity);
 			}
@@ -178,7 +178,7 @@ public class EnemySpawnController : MonoBehaviour
 
 			float posY = UnityEngine.Random.Range(centerSpawn.position.y + limitVertical.x, centerSpawn.position.y + limitVertical.y);
 			// Obstacles appear 1 unit past the right edge, closer than zombies.
-			float posX = centerSpawn.position.x + UnityEngine.Camera.main.orthographicSize * Screen.width / Screen.height + 1f;
+			float posX = centerSpawn.position.x + Camera.main.orthographicSize * Screen.width / Screen.height + 1f;
 			SmartPool.Spawn(validateListObstacles[UnityEngine.Random.Range(0, validateListObstacles.Count)], new Vector2(posX, posY), Quaternion.identity);
 		}
 	}

@@ -20,7 +20,7 @@ public class HoldSpawnZombie : MonoBehaviour
 
     void OnEnable()
     {
-        fx_Shred.gameObject.SetActive(true);
+        fx_Shred.SetActive(true);
         AudioManager.Instance.PlayAudioZombieRise();
         zombie = SmartPool.Spawn(zombiePrefab, positionSpawn.position, Quaternion.identity);
         

@@ -81,12 +81,8 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
 
     public Transform GetDefenceFence()
     {
-        Transform fence = null;
-
         GameObject[] fences = GameObject.FindGameObjectsWithTag(TagManagers.DefenceFenceTag);
-        fence = fences[UnityEngine.Random.Range(0, fences.Length)].transform;
-
-        return fence;
+        return fences[UnityEngine.Random.Range(0, fences.Length)].transform;
     }
 
 
@@ -129,7 +125,7 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
 
 		if (m_fxDead)
 		{
-			m_fxDead.gameObject.SetActive(false);
+			m_fxDead.SetActive(false);
 		}
 		// Every disable, pooled return included, drops a coin at the zombie's position.
 		SmartPool.Spawn(coinPrefab, transform.position, Quaternion.identity);
@@ -243,7 +239,7 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
         lifeBar.SetActive(true);
         // The bar scales by current over MaxHealth, so a boss above MaxHealth shows a bar longer
         // than full.
-        lifeFull.transform.localScale = new Vector3((float)healthController.CurrentHealth / (float)healthController.MaxHealth, 1f, 1f);
+        lifeFull.transform.localScale = new Vector3((float)healthController.CurrentHealth / healthController.MaxHealth, 1f, 1f);
         // Bosses never slow down when hit.
         if (currentZombieType != NameZombie.BOSS)
         {
@@ -331,7 +327,7 @@ public class LittleZombieController : MonoBehaviour, ITakeDamage
     public void ActiveEffectDead(int index)
     {
         m_fxDead = fx_Dead[index];
-        m_fxDead.gameObject.SetActive(true);
+        m_fxDead.SetActive(true);
         lifeBar.SetActive(false);
         if (m_fxDead.GetComponent<ParticleSystem>() != null)
         {

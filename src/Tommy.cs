@@ -53,7 +53,7 @@ public class Tommy : MonoBehaviour, ITakeDamage
     {
         healthController.OnStateDamage -= ActionDamage;
         healthController.OnStateDead -= ActionDead;
-        fx_Dead.gameObject.SetActive(false);
+        fx_Dead.SetActive(false);
     }
 
     void ActionDamage()
@@ -72,7 +72,7 @@ public class Tommy : MonoBehaviour, ITakeDamage
             AudioManager.Instance.PlayPlayerDie(1);
         }
 
-        fx_Dead.gameObject.SetActive(true);
+        fx_Dead.SetActive(true);
         fx_Dead.GetComponent<FXSortingLayerBaseOnYAxis>().Initial(transform.position.y, transform);
         animator.SetTrigger(HashIDs.Instance.DeadTrigger);
         // Every arm in the children hides its own children, so held weapons disappear on death.

@@ -22,8 +22,7 @@ public class FX_AutoDeactive : MonoBehaviour
 
     System.Collections.IEnumerator DeactiveByTime(float time)
     {
-        // Waits timeAlive, not the time parameter.
-        yield return new WaitForSeconds(timeAlive);
+        yield return new WaitForSeconds(time);
         SmartPool.Despawn(gameObject);
     }
 }

@@ -26,7 +26,7 @@ public class FX_FollowDeactive : MonoBehaviour
 
     System.Collections.IEnumerator DeactiveByTime(float time)
     {
-        yield return new WaitForSeconds(timeAlive);
+        yield return new WaitForSeconds(time);
         transform.SetParent(null);
         isReset = false;
         SmartPool.Despawn(gameObject);
